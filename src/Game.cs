@@ -308,7 +308,7 @@ public class Game : MonoBehaviour
     public void RestartGame()
     {
         gameTime = 0;
-        GameUI.Instance.ResetGameUI(isLoadYawnImage: false);
+        GameUI.Instance.ResetGameUI(isResume: false);
         this.Dispose();
         InitGame();
     }
@@ -321,20 +321,20 @@ public class Game : MonoBehaviour
 
     public void StartGame()
     {
-        GameUI.Instance.ResetGameUI(isLoadYawnImage: false);
+        GameUI.Instance.ResetGameUI(isResume: false);
         this.NowGameState = GameState.Run;
     }
 
     public void ResumeGame()
     {
-        GameUI.Instance.ResetGameUI(isLoadYawnImage: true);
+        GameUI.Instance.ResetGameUI(isResume: true);
     }
 
     public void WatchAdContinue()
     {
         Global.m_gamePause = false;
         GameUI.Instance.ResetEffect();
-        GameUI.Instance.ResetGameUI(isLoadYawnImage: true);
+        GameUI.Instance.ResetGameUI(isResume: true);
         // Continuing restores the bike and camera roll but keeps distance and time, so the score
         // carries on.
         myMotoControl.DeathContinueReset();

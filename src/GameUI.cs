@@ -357,7 +357,7 @@ public class GameUI : BaseUI
     public void PauseOnClick()
     {
         //暂停游戏
-        if (Game.Instance.NowGameState != Game.GameState.Normal)
+        if (Game.Instance.NowGameState != Game.GameState.Run)
             return;
         Global.m_gamePause = true;
         // The pause button is hidden until ResetGameUI shows it again on resume.

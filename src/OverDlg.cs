@@ -153,9 +153,8 @@ class HighScore
                 trans.Find ("Gold").GetComponent<UILabel>().text = gold.ToString();
                 
                 Transform record = trans.Find("Record");
-                // Compares driven distance with the best score, which is read after addScore may
-                // already have changed the list.
-                if (Game.Instance.myMotoDriveDistance > gameUI.HighScore)
+                // A new record is the race's score above the best stored score.
+                if (GameUI.Instance.GameUIScore > gameUI.HighScore)
                 {
                     record.gameObject.SetActive(true);
                 }
