@@ -29,11 +29,7 @@ namespace UnityEngine
     {
         None,
         Escape,
-        Home,
-        LeftArrow,
-        RightArrow,
-        UpArrow,
-        DownArrow
+        Home
     }
 
     /// <summary>
@@ -57,8 +53,6 @@ namespace UnityEngine
 
         public float progress { get; private set; }
 
-        public bool isDone { get; private set; }
-
         internal AsyncOperation()
         {
             loading.Add(this);
@@ -69,7 +63,6 @@ namespace UnityEngine
             foreach (AsyncOperation operation in loading)
             {
                 operation.progress = 1;
-                operation.isDone = true;
             }
             loading.Clear();
         }
@@ -256,26 +249,21 @@ namespace UnityEngine
             values = null;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             int value;
-            return HasKey(key) && int.TryParse(Values[key], NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return Values.ContainsKey(key) && int.TryParse(Values[key], NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
         }
 
         public static float GetFloat(string key, float defaultValue = 0)
         {
             float value;
-            return HasKey(key) && float.TryParse(Values[key], NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+            return Values.ContainsKey(key) && float.TryParse(Values[key], NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            return HasKey(key) ? Values[key] : defaultValue;
+            return Values.ContainsKey(key) ? Values[key] : defaultValue;
         }
 
         public static void SetInt(string key, int value)
@@ -291,11 +279,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value;
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()

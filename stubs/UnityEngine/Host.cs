@@ -22,7 +22,6 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static int deferAwake;
         internal static string pendingScene;
@@ -67,7 +66,6 @@ namespace UnityEngine
                     Object.DestroyImmediate(go);
                 }
             }
-            pendingDestroy.Clear();
             invokes.Clear();
             touching.Clear();
             scenes.Clear();
@@ -173,11 +171,6 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (Object obj in pendingDestroy.ToArray())
-            {
-                Object.DestroyImmediate(obj);
-            }
-            pendingDestroy.Clear();
             Input.keysDown.Clear();
             if (pendingScene != null)
             {

@@ -139,11 +139,6 @@ namespace UnityEngine
             return value;
         }
 
-        public static void Destroy(Object obj)
-        {
-            Host.pendingDestroy.Add(obj);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
@@ -410,8 +405,7 @@ namespace UnityEngine
 
     public enum Space
     {
-        World,
-        Self
+        World
     }
 
     public class Transform : Component
@@ -524,7 +518,7 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            position += translation;
         }
 
         /// <summary>
