@@ -138,9 +138,11 @@ public static class Commands
             {
                 Host.Print("  " + path + " input = " + go.GetComponent<UIInput>().value);
             }
-            foreach (AudioSource source in go.GetComponentsInChildren<AudioSource>())
+            // Each tree's sounds once, from its root.
+            AudioSource[] sources = go.transform.parent == null ? go.GetComponentsInChildren<AudioSource>() : new AudioSource[0];
+            foreach (AudioSource source in sources)
             {
-                if (source.isPlaying && source.gameObject == go)
+                if (source.isPlaying)
                 {
                     Host.Print("  sound " + source.clip.name + ", volume " + source.volume.ToString("F2", CultureInfo.InvariantCulture));
                 }
