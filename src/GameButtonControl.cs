@@ -22,7 +22,7 @@ public class GameButtonControl : GameControlInput
     {
         this.mainInput.isPressed = false;
         if (!this.simulate)
-            this.mainInput.inputValue = this.mainInput.maxValue;
+            this.mainInput.inputValue = 0;
     }
 
     void Start()
@@ -38,7 +38,7 @@ public class GameButtonControl : GameControlInput
     {
         if (this.mainInput.isPressed)
         {
-            this.mainInput.inputValue += this.deltaPerSecond * Time.deltaTime;
+            this.mainInput.inputValue += Mathf.Sign(this.mainInput.maxValue) * this.deltaPerSecond * Time.deltaTime;
             // The clamp works for a negative maxValue too, so one class serves both steering
             // directions.
             if ((this.mainInput.maxValue > 0 && this.mainInput.inputValue > this.mainInput.maxValue)
@@ -49,7 +49,7 @@ public class GameButtonControl : GameControlInput
         }
         else
         {
-            this.mainInput.inputValue -= this.deltaPerSecond * Time.deltaTime;
+            this.mainInput.inputValue -= Mathf.Sign(this.mainInput.maxValue) * this.deltaPerSecond * Time.deltaTime;
             if ((this.mainInput.maxValue > 0 && this.mainInput.inputValue < 0)
                     || (this.mainInput.maxValue < 0 && this.mainInput.inputValue > 0))
             {

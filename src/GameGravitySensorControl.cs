@@ -22,7 +22,7 @@ public class GameGravitySensorControl : GameControlInput
     {
         mainInput.isPressed = false;
         if (!this.simulate)
-            mainInput.inputValue = mainInput.maxValue;
+            mainInput.inputValue = 0;
     }
 
     void FixedUpdate()

@@ -125,7 +125,8 @@ public class GameMediator : Mediator
                 Game.Instance.RestartGame();
                 break;
             case "pauseGame":
-                // The pause dialog is shown only when both dialogs already report shown.
+                // IsShow reports true while a dialog is hidden, so the pause dialog is shown only
+                // when neither it nor the game-over dialog is up.
                 if (over.IsShow() && pause.IsShow())
                     pause.Show();
                 break;

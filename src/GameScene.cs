@@ -75,7 +75,8 @@ public class GameScene : MonoBehaviour
         NpcCarManager.Instance.ResetNpcCar();
         foreach (var scene in scenes)
         {
-            scene.Reset();
+            if (scene != null)
+                scene.Reset();
         }
         mainCameraTrans = Camera.main.transform;
         // Two pieces are needed at start so that lastScene is set before UpdateGround reads it.
@@ -91,9 +92,9 @@ public class GameScene : MonoBehaviour
     /// <param name="name">物体名字（包含路径）</param>
     public static GameObject LoadGameObject(string name)
     {
-        // Instantiate is given the result of Resources.Load directly, so a wrong path is only
-        // reported by the error below.
-        GameObject go = Instantiate(Resources.Load(name)) as GameObject;
+        // A wrong path loads nothing; it is reported by the error below.
+        Object res = Resources.Load(name);
+        GameObject go = res == null ? null : Instantiate(res) as GameObject;
         if (go == null)
             Debug.LogError("The gameObject " + name + " doesn't exist in the Resource fold, please check the resource.");
         return go;

@@ -50,14 +50,15 @@ public class HandDlg : BasePopupUI
             content = trans.Find("content");
         }
         content.GetComponent<UILabel>().text = HELP_CONTENTS[id];
+        pointerContainer.localPosition = Vector3.zero;
+        content.localPosition = Vector3.zero;
         if (id == HandDlg.UPGRADE_MOTO)
         {
             pointerContainer.eulerAngles = new Vector3(0, 180, 0);
         }
         else if (id == HandDlg.BUYING_MOTO)
         {
-            // BUYING_MOTO also moves pointer and text down, and other ids never restore these
-            // positions once they have been moved.
+            // BUYING_MOTO also moves pointer and text down; the other ids keep them at rest.
             pointerContainer.localPosition = new Vector3(0, -100f, 0);
             pointerContainer.eulerAngles = new Vector3(0, 0, 180);
             content.localPosition = new Vector3(0, -100f, 0);

@@ -55,6 +55,26 @@ public class RaceTests : Session
     }
 
     [Fact]
+    public void PedalWithoutSimulationLetsGoAtOnceAndANegativeLimitRampsDownToIt()
+    {
+        Race();
+        GameButtonControl pedal = Active("GameUI/controlGravitySensor/SpeedDownGravitySensor").GetComponent<GameButtonControl>();
+        pedal.simulate = false;
+        Do("press SpeedDownGravitySensor");
+        Assert.Equal(1, pedal.inputValue);
+        Do("release SpeedDownGravitySensor");
+        Assert.Equal(0, pedal.inputValue);
+        pedal.simulate = true;
+        pedal.maxValue = -1;
+        Do("press SpeedDownGravitySensor", "wait 1");
+        Assert.Equal(-0.5f, pedal.inputValue, 1);
+        Do("wait 2");
+        Assert.Equal(-1, pedal.inputValue);
+        Do("release SpeedDownGravitySensor", "wait 3");
+        Assert.Equal(0, pedal.inputValue);
+    }
+
+    [Fact]
     public void HudShowsTimeSpeedDistanceScoreHighSpeedOvertakesAndCombo()
     {
         Race();

@@ -162,6 +162,11 @@ namespace UnityEngine
             return value < min ? min : (value > max ? max : value);
         }
 
+        public static float Sign(float f)
+        {
+            return f >= 0 ? 1 : -1;
+        }
+
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp(t, 0, 1);

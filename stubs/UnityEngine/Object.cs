@@ -49,13 +49,13 @@ namespace UnityEngine
 
         /// <summary>
         /// Copies a GameObject (or a component's GameObject) with its children and components;
-        /// references into the copied tree point at the copies. A null original gives null.
+        /// references into the copied tree point at the copies. A null original throws, as in Unity.
         /// </summary>
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
             {
-                return null;
+                throw new ArgumentException("The Object you want to instantiate is null.");
             }
             GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
