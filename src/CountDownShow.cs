@@ -32,7 +32,7 @@ public class CountDownShow : BasePopupUI
         idxNum = 0;
         startCountDown = true; 
         enabled = true;
-        Facade.Instance.SendNotification(Notifications.PLAY_SOUND, "GameStart");
+        Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_START);
     }
 
     public override void Hide()
@@ -86,7 +86,7 @@ public class CountDownShow : BasePopupUI
                                 // Set after the increment so no further digit starts once the list
                                 // is used up.
                                 startCountDown = false;
-                                Facade.Instance.SendNotification(Notifications.STOP_SOUND, "GameStart");
+                                Facade.Instance.SendNotification(Notifications.STOP_SOUND, Global.AU_START);
                                 // Hide sends START_GAME, so the race only begins after the last
                                 // digit has faded.
                                 Hide();

@@ -302,7 +302,7 @@ public class Game : MonoBehaviour
     {
         // The countdown dialog sends the state back to Run through startGame.
         NowGameState = GameState.Countdown;
-        Facade.Instance.SendNotification("countdown");
+        Facade.Instance.SendNotification(Notifications.SHOW_COUNTDOWN);
     }
 
     public void RestartGame()
@@ -372,7 +372,7 @@ public class Game : MonoBehaviour
                 case GameState.Over:
                     Global.m_gamePause = true;
                     GameUI.Instance.HideGameUI(true);
-                    Facade.Instance.SendNotification("showWatchAd");
+                    Facade.Instance.SendNotification(Notifications.SHOW_WATCH_AD);
                     break;
                 case GameState.AfterCollide:
                     break;

@@ -63,24 +63,24 @@ public class GameMediator : Mediator
     public override System.Collections.Generic.IList<string> ListNotificationInterests()
     {
         System.Collections.Generic.List<string> temp = new System.Collections.Generic.List<string>();
-        temp.Add("setSoundPitch");
-        temp.Add("playSound");
-        temp.Add("stopSound");
-        temp.Add("playSoundLoop");
-        temp.Add("playBgMusic");
-        temp.Add("startGame");
-        temp.Add("restartGame");
-        temp.Add("countdown");
-        temp.Add("pauseGame");
-        temp.Add("showWatchAd");
-        temp.Add("watchAdContinue");
-        temp.Add("gameOver");
-        temp.Add("resumeGame");
-        temp.Add("soundOff");
-        temp.Add("showMain");
-        temp.Add("showOption");
-        temp.Add("changeMusicVolume");
-        temp.Add("changeSoundVolume");
+        temp.Add(Notifications.SET_SOUND_PITCH);
+        temp.Add(Notifications.PLAY_SOUND);
+        temp.Add(Notifications.STOP_SOUND);
+        temp.Add(Notifications.PLAY_SOUND_LOOP);
+        temp.Add(Notifications.PLAY_BGMUSIC);
+        temp.Add(Notifications.START_GAME);
+        temp.Add(Notifications.RESTART_GAME);
+        temp.Add(Notifications.SHOW_COUNTDOWN);
+        temp.Add(Notifications.PAUSE_GAME);
+        temp.Add(Notifications.SHOW_WATCH_AD);
+        temp.Add(Notifications.WATCH_AD_CONTINUE);
+        temp.Add(Notifications.GAME_OVER);
+        temp.Add(Notifications.RESUME_GAME);
+        temp.Add(Notifications.SOUND_OFF);
+        temp.Add(Notifications.SHOW_MAIN);
+        temp.Add(Notifications.SHOW_OPTION);
+        temp.Add(Notifications.CHANGE_MUSICVOLUME);
+        temp.Add(Notifications.CHANGE_SOUNDVOLUME);
         return temp;
     }
 
@@ -93,19 +93,19 @@ public class GameMediator : Mediator
         object noteBody = notification.Body;
         switch (notification.Name)
         {
-            case "setSoundPitch":
+            case Notifications.SET_SOUND_PITCH:
                 break;
 
-            case "playSound":
+            case Notifications.PLAY_SOUND:
                 if (audioManager != null)
                     audioManager.PlaySound(noteBody.ToString());
                 break;
 
-            case "stopSound":
+            case Notifications.STOP_SOUND:
                 if (audioManager != null)
                     audioManager.StopSound(noteBody.ToString());
                 break;
-            case "playSoundLoop":
+            case Notifications.PLAY_SOUND_LOOP:
                 if (audioManager != null)
                 {
                     string path = noteBody.ToString();
@@ -113,45 +113,45 @@ public class GameMediator : Mediator
                 }
                 break;
 
-            case "playBgMusic":
+            case Notifications.PLAY_BGMUSIC:
                 if (audioManager != null)
-                    audioManager.PlayMusic("GameBG1");
+                    audioManager.PlayMusic(Global.AU_GAMEBG);
                 break;
 
-            case "startGame":
+            case Notifications.START_GAME:
                 Game.Instance.StartGame();
                 break;
-            case "restartGame":
+            case Notifications.RESTART_GAME:
                 Game.Instance.RestartGame();
                 break;
-            case "pauseGame":
+            case Notifications.PAUSE_GAME:
                 // IsShow reports true while a dialog is hidden, so the pause dialog is shown only
                 // when neither it nor the game-over dialog is up.
                 if (over.IsShow() && pause.IsShow())
                     pause.Show();
                 break;
-            case "showWatchAd":
+            case Notifications.SHOW_WATCH_AD:
                 // The body is passed as a GameObject, or null when it is anything else; Game sends
                 // none.
                 watchAdDlg.Show (noteBody as GameObject);
                 break;
-            case "watchAdContinue":
+            case Notifications.WATCH_AD_CONTINUE:
                 Game.Instance.WatchAdContinue();
                 break;
-            case "gameOver":
+            case Notifications.GAME_OVER:
                 pause.Hide();
                 over.Show();
                 break;
-            case "resumeGame":
+            case Notifications.RESUME_GAME:
                 Game.Instance.ResumeGame();
                 break;
-            case "countdown":
+            case Notifications.SHOW_COUNTDOWN:
                 countDown.Show();
                 break;
-            case "changeSoundVolume":
+            case Notifications.CHANGE_SOUNDVOLUME:
                 Game.Instance.ChangeSoundVolume();
                 break;
-            case "showMain":
+            case Notifications.SHOW_MAIN:
                 // Leaving for the menu clears the race before loading, saves progress, then
                 // unregisters so later notifications no longer reach this mediator.
                 Game.Instance.Dispose();
@@ -165,7 +165,7 @@ public class GameMediator : Mediator
                 LocalDB.save();
                 Facade.Instance.RemoveMediator(NAME);
                 break;
-            case "showOption":
+            case Notifications.SHOW_OPTION:
                 optionDlg.Show();
                 break;
         }

@@ -197,7 +197,7 @@ public class MotoControl : MonoBehaviour
 
 		overtakeAddScore = 0;
 
-		npcCarLayer = LayerMask.NameToLayer("NpcCar");
+		npcCarLayer = LayerMask.NameToLayer(Global.NPC_CAR_LAYER);
 
 		InitSound();
 		// Start pose is saved here; continuing after a crash restores x and y from it but keeps
