@@ -125,8 +125,8 @@ public class GameScene : MonoBehaviour
         }
 
         SceneObject sceneObj = IceEngine.Utils.SafeObjPool<SceneObject>.Get(P_SCENE + sceneIdx);
-        var watchObj = sceneObj.gameObject;
-        var goTrans = watchObj.transform;
+        var sceneGameObject = sceneObj.gameObject;
+        var goTrans = sceneGameObject.transform;
         var pos = goTrans.position;
 
         if (activeScene != null)
@@ -135,7 +135,7 @@ public class GameScene : MonoBehaviour
             // hides any seam. Example: active at z=100, length 50, next goes to z=149.
             goTrans.position = new Vector3(pos.x, pos.y, activeScene.transform.position.z + activeScene.sceneLength - 1);
         }
-        watchObj.SetActive(true);
+        sceneGameObject.SetActive(true);
 
         lastScene = activeScene;
 

@@ -40,7 +40,7 @@ public class GameUI : BaseUI
     private int timeNum;
     private float speedNum;
     private float distanceNum;
-    private float hightSpeedNum;
+    private float highSpeedNum;
     private int comboNum;
     private int scoreNum;
 
@@ -205,12 +205,12 @@ public class GameUI : BaseUI
     {
         get
         {
-            return hightSpeedNum;
+            return highSpeedNum;
         }
         set
         {
-            hightSpeedNum = value;
-            highSpeedNumLable.text = string.Format("{0:N1}", hightSpeedNum);
+            highSpeedNum = value;
+            highSpeedNumLable.text = string.Format("{0:N1}", highSpeedNum);
         }
     }
 

@@ -53,7 +53,7 @@ public class MotoControl : MonoBehaviour
 	public Transform motoDashboardDisplay;
 
 	static Vector3 motoInitPos;
-	static Vector3 motoinitEulerAngle;
+	static Vector3 motoInitEulerAngle;
 	Vector3 motoHeadstockInitEulerAngle;
 	static BoxCollider motoBoxCollider;
 	Vector3 motoDeathPos;
@@ -203,7 +203,7 @@ public class MotoControl : MonoBehaviour
 		// Start pose is saved here; continuing after a crash restores x and y from it but keeps
 		// the crash z.
 		motoInitPos = trans.position;
-		motoinitEulerAngle = trans.eulerAngles;
+		motoInitEulerAngle = trans.eulerAngles;
 		motoHeadstockInitEulerAngle = motoHeadstock.localEulerAngles;
 
 		inputControlLeft.isPressed = false;
@@ -253,8 +253,8 @@ public class MotoControl : MonoBehaviour
 				pitch = Mathf.Lerp(engineSound.pitch, Mathf.Lerp(minEngineSoundPitch, midEngineSoundPitch, MotoMoveSpeed / minMotoSpeed), Time.deltaTime * 5);
 			} else
 			{
-				float newPicth = engineCurve.Evaluate((MotoMoveSpeed - minMotoSpeed) / (maxMotoSpeed - minMotoSpeed)) * (maxEngineSoundPitch - midEngineSoundPitch) + midEngineSoundPitch;
-				pitch = Mathf.Lerp(engineSound.pitch, newPicth, Time.deltaTime * 5);
+				float newPitch = engineCurve.Evaluate((MotoMoveSpeed - minMotoSpeed) / (maxMotoSpeed - minMotoSpeed)) * (maxEngineSoundPitch - midEngineSoundPitch) + midEngineSoundPitch;
+				pitch = Mathf.Lerp(engineSound.pitch, newPitch, Time.deltaTime * 5);
 			}
 
 			engineSound.pitch = pitch;
@@ -347,10 +347,10 @@ public class MotoControl : MonoBehaviour
 
 		if(motoAxis == MotoAxis.Y)
 		{
-			trans.eulerAngles = new Vector3(motoinitEulerAngle.x, motoinitEulerAngle.y, motoTurnAngle);
+			trans.eulerAngles = new Vector3(motoInitEulerAngle.x, motoInitEulerAngle.y, motoTurnAngle);
 		} else
 		{
-			trans.eulerAngles = new Vector3(motoinitEulerAngle.x, motoinitEulerAngle.y, -motoTurnAngle);
+			trans.eulerAngles = new Vector3(motoInitEulerAngle.x, motoInitEulerAngle.y, -motoTurnAngle);
 		}
 
 		// Sideways drift grows with speed, so steering is sharper when faster.
@@ -426,9 +426,9 @@ public class MotoControl : MonoBehaviour
 
 		// Distance from the nearer road edge, using |x|; the crash fires only once that is 0 or
 		// less, so warnningLine has no effect here unless it is negative.
-		float distenceRoadBorder = GameScene.Instance.roadHalfSize - (motoPos.x > 0 ? motoPos.x : -motoPos.x);
+		float distanceRoadBorder = GameScene.Instance.roadHalfSize - (motoPos.x > 0 ? motoPos.x : -motoPos.x);
 
-		if (distenceRoadBorder <= GameScene.Instance.warnningLine && distenceRoadBorder <= 0)
+		if (distanceRoadBorder <= GameScene.Instance.warnningLine && distanceRoadBorder <= 0)
 		{
 			AfterCollider();
 		}
@@ -468,7 +468,7 @@ public class MotoControl : MonoBehaviour
 		MotoMoveSpeed = 0;
 
 		trans.position = new Vector3(motoInitPos.x, motoInitPos.y, motoDeathPos.z);
-		trans.eulerAngles = motoinitEulerAngle;
+		trans.eulerAngles = motoInitEulerAngle;
 		motoHeadstock.localEulerAngles = motoHeadstockInitEulerAngle;
 		Game.Instance.UpdateCamera();
 	}
@@ -480,10 +480,10 @@ public class MotoControl : MonoBehaviour
 		{
 			// Degrees per unit of speed. Example: needle -120..120 and max 240 gives 1 degree per
 			// unit.
-			float needldeAngleRate = (Mathf.Abs(minNeedleAngle) + Mathf.Abs(maxNeedleAngle)) / global.motos[selectCar].maxSpeed;
+			float needleAngleRate = (Mathf.Abs(minNeedleAngle) + Mathf.Abs(maxNeedleAngle)) / global.motos[selectCar].maxSpeed;
 
 			Vector3 newAngle = motoDashboardNneedle.localEulerAngles;
-			newAngle.z = minNeedleAngle + GameUI.Instance.GameUISpeed * needldeAngleRate;
+			newAngle.z = minNeedleAngle + GameUI.Instance.GameUISpeed * needleAngleRate;
 
 			motoDashboardNneedle.localEulerAngles = newAngle;
 		}
