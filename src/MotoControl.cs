@@ -91,10 +91,8 @@ public class MotoControl : MonoBehaviour
 			if (_motoMoveSpeed == value)
 				return;
 
-			float maxMoveSpeed = maxMotoSpeed;
-
 			// Equal values return early, before clamping.
-			value = value > maxMoveSpeed ? maxMoveSpeed : (value < 0 ? 0 : value);
+			value = value > maxMotoSpeed ? maxMotoSpeed : (value < 0 ? 0 : value);
 			_motoMoveSpeed = value;
 		}
 	}
@@ -328,7 +326,6 @@ public class MotoControl : MonoBehaviour
 		// Tilt input is scaled by twice the sensitivity setting.
 		inputControlX *= LocalDB.gravitySensor + LocalDB.gravitySensor;
 
-		float myInputControlX = inputControlX;
 		float maxAngle = global.maxMotoTurnAngle;
 
 		float motoTurnAngle;
@@ -337,13 +334,13 @@ public class MotoControl : MonoBehaviour
 		{
 			// Lerps the lean 10% of the way to the target each step; the sign flips with the
 			// model's axis setting.
-			motoTurnAngle = Mathf.LerpAngle(trans.eulerAngles.z, myInputControlX * maxAngle, 0.1f);
+			motoTurnAngle = Mathf.LerpAngle(trans.eulerAngles.z, inputControlX * maxAngle, 0.1f);
 		} else
 		{
-			motoTurnAngle = Mathf.LerpAngle(-trans.eulerAngles.z, myInputControlX * maxAngle, 0.1f);
+			motoTurnAngle = Mathf.LerpAngle(-trans.eulerAngles.z, inputControlX * maxAngle, 0.1f);
 		}
 
-		float motoHeadstockYAngle = Mathf.LerpAngle(motoHeadstock.localEulerAngles.y, myInputControlX * 10, 0.1f);
+		float motoHeadstockYAngle = Mathf.LerpAngle(motoHeadstock.localEulerAngles.y, inputControlX * 10, 0.1f);
 
 		if(motoAxis == MotoAxis.Y)
 		{

@@ -63,7 +63,7 @@ public class NpcCarManager : MonoBehaviour
 		{
 			for (int j = 0; j < singleNpcCarNum; j++)
 			{
-				GameObject npcCarObj = (GameObject)Instantiate(global.npcCars[i].prefab);
+				GameObject npcCarObj = Instantiate(global.npcCars[i].prefab);
 				npcCarObj.transform.parent = transform;
 				npcCarObj.name = Global.Instance.npcCars[i].name + j;
 				npcCarObj.SetActive(false);

@@ -78,7 +78,7 @@ public class OverDlg : BasePopupUI
     public bool IsShow()
     {
         // Returns true when the dialog is NOT active.
-        return !((bool)gameObject && gameObject.activeSelf);
+        return !(gameObject && gameObject.activeSelf);
     }
 
     public void BtnOnClick(GameObject obj)

@@ -10,7 +10,7 @@ public class PauseDlg : BasePopupUI
     public bool IsShow()
     {
         // Returns true when the dialog is NOT active, as OverDlg.IsShow does.
-        return !((bool)gameObject && gameObject.activeSelf);
+        return !(gameObject && gameObject.activeSelf);
     }
 
     public void BtnOnClick(GameObject obj)
